@@ -21,4 +21,13 @@ namespace SelbeRix.Common
         [DllImport("winspool.drv", EntryPoint = "ClosePrinter", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
         public static extern long ClosePrinter(IntPtr hPrinter);
     }
+
+    //打印文档信息（DOC_INFO_1）
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public struct DOCINFO
+    {
+        public string pDocName;
+        public string pOutputFile;
+        public string pDataType;
+    }
 }

@@ -81,6 +81,7 @@ namespace SelbeRix.Common
             XmlNode xmlFoundPath = xmlElement.SelectSingleNode(sNodeName);
 
             xmlFoundPath.FirstChild.Value = sNodeValue;
+            m_xmlDoc.Save(filePath);
             return true;
         }
 
