@@ -24,7 +24,7 @@ namespace SelbeRix.Common
 
 		public bool ConnectTest()
 		{
-			return true;
+			return m_OleDbConnection.State == ConnectionState.Open;
 		}
 
 		// 执行更新类的SQL

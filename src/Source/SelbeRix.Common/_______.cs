@@ -11,7 +11,8 @@ namespace SelbeRix.Common {
 
         public DataSet Login(string loginNo,string loginName)
         {
-            return null;
+            return m_DataAccess.QuerySql("select * from User where Uname = " + m_DataAccess.ToSqlLiteral(loginNo) +
+                " and Upwd = " + m_DataAccess.ToSqlLiteral(loginName));
         }
 
         public DataSet QueryArchives(string dept,string type,string sdate,string edate,
@@ -147,7 +148,7 @@ namespace SelbeRix.Common {
         {
             return m_DataAccess.ExecutiveSql("insert into User(Uname,Upwd) values(" +
                 m_DataAccess.QuoteSqlValue(userName) +
-                m_DataAccess.QuoteSqlValue(pwd)  + ")");
+                m_DataAccess.ToSqlLiteral(pwd)  + ")");
         }
 
         public int UpdateAccount(string uname,string pwd)
