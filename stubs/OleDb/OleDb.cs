@@ -14,14 +14,7 @@ namespace System.Data.OleDb
 
 		public void Open()
 		{
-			try
-			{
-				m_SqliteConnection.Open();
-			}
-			catch( SqliteException excep )
-			{
-				throw ( new OleDbException( excep.Message ) );
-			}
+			m_SqliteConnection.Open();
 		}
 
 		public ConnectionState State
