@@ -3,7 +3,6 @@
    DOCINFO's pOutputFile when one is given, else "<printer name>.prn" in the working directory. */
 #include <stdio.h>
 #include <stdlib.h>
-#include <string.h>
 #include <uchar.h>
 
 typedef struct
@@ -45,11 +44,6 @@ static void to_utf8(const char16_t *text, char *out, size_t size)
 long OpenPrinter(const char16_t *pPrinterName, void **phPrinter, int pDefault)
 {
 	Printer *printer = calloc(1, sizeof(Printer));
-	if (!printer || !pPrinterName)
-	{
-		free(printer);
-		return 0;
-	}
 	to_utf8(pPrinterName, printer->name, sizeof printer->name);
 	*phPrinter = printer;
 	return 1;
@@ -58,7 +52,7 @@ long OpenPrinter(const char16_t *pPrinterName, void **phPrinter, int pDefault)
 long StartDocPrinter(Printer *hPrinter, int Level, const DOCINFO *pDocInfo)
 {
 	char path[1024 + 4];
-	if (pDocInfo && pDocInfo->pOutputFile)
+	if (pDocInfo->pOutputFile)
 		to_utf8(pDocInfo->pOutputFile, path, sizeof path);
 	else
 		snprintf(path, sizeof path, "%s.prn", hPrinter->name);
