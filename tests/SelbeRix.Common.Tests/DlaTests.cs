@@ -73,10 +73,12 @@ namespace SelbeRix.Common.Tests
         public void AccountsLogInAndTheAdministratorStays()
         {
             DataAccess dataAccess = NewDatabase();
-            dataAccess.ExecutiveSql("insert into User(Uname,Upwd,Ulevel) values('admin','root',9)");
             DLA dla = new DLA();
+            dla.AddAccout("admin", "root");
+            dataAccess.ExecutiveSql("update User set Ulevel = 9 where Uname = 'admin'");
 
             Assert.Equal(1, dla.AddAccout("bob", "pw"));
+            Assert.NotEqual("pw", Single(dataAccess.QuerySql("select Upwd from User where Uname = 'bob'"))["Upwd"]);
             Assert.True(SelbeRixHelper.CheckNotNullOrEmpty(dla.Login("bob", "pw")));
             Assert.False(SelbeRixHelper.CheckNotNullOrEmpty(dla.Login("bob", "wrong")));
 

@@ -1,5 +1,8 @@
+using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Security.Cryptography;
+using System.Text;
 namespace SelbeRix.Common {
     public class DLA {
         public DLA() {
@@ -11,8 +14,33 @@ namespace SelbeRix.Common {
 
         public DataSet Login(string loginNo,string loginName)
         {
-            return m_DataAccess.QuerySql("select * from User where Uname = " + m_DataAccess.ToSqlLiteral(loginNo) +
-                " and Upwd = " + m_DataAccess.ToSqlLiteral(loginName));
+            DataSet user = m_DataAccess.QuerySql("select * from User where Uname = " + m_DataAccess.ToSqlLiteral(loginNo));
+            foreach (DataRow row in user.Tables[0].Select())
+            {
+                string stored = row["Upwd"].ToString();
+                if (stored.Length != 68 || stored != HashPassword(loginName, stored.Substring(0, 24)))
+                    user.Tables[0].Rows.Remove(row);
+            }
+            return user;
+        }
+
+        // Upwd holds a random salt (24 base64 characters) and the PBKDF2 hash of the password with it
+        static string HashPassword(string pwd, string salt)
+        {
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(pwd, Encoding.UTF8.GetBytes(salt), 100000, HashAlgorithmName.SHA256))
+            {
+                return salt + Convert.ToBase64String(pbkdf2.GetBytes(32));
+            }
+        }
+
+        static string NewSalt()
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator random = RandomNumberGenerator.Create())
+            {
+                random.GetBytes(salt);
+            }
+            return Convert.ToBase64String(salt);
         }
 
         public DataSet QueryArchives(string dept,string type,string sdate,string edate,
@@ -148,12 +176,12 @@ namespace SelbeRix.Common {
         {
             return m_DataAccess.ExecutiveSql("insert into User(Uname,Upwd) values(" +
                 m_DataAccess.QuoteSqlValue(userName) +
-                m_DataAccess.ToSqlLiteral(pwd)  + ")");
+                m_DataAccess.ToSqlLiteral(HashPassword(pwd, NewSalt()))  + ")");
         }
 
         public int UpdateAccount(string uname,string pwd)
         {
-            return m_DataAccess.ExecutiveSql("update User set Upwd = " + m_DataAccess.ToSqlLiteral(pwd) +
+            return m_DataAccess.ExecutiveSql("update User set Upwd = " + m_DataAccess.ToSqlLiteral(HashPassword(pwd, NewSalt())) +
                 " where Uname = " + m_DataAccess.ToSqlLiteral(uname) + "");
         }
 
