@@ -12,13 +12,13 @@ namespace SelbeRix.Common {
 
 
 
-        public DataSet Login(string loginNo,string loginName)
+        public DataSet Login(string userName,string pwd)
         {
-            DataSet user = m_DataAccess.QuerySql("select * from User where Uname = " + m_DataAccess.ToSqlLiteral(loginNo));
+            DataSet user = m_DataAccess.QuerySql("select * from User where Uname = " + m_DataAccess.ToSqlLiteral(userName));
             foreach (DataRow row in user.Tables[0].Select())
             {
                 string stored = row["Upwd"].ToString();
-                if (stored.Length != 68 || stored != HashPassword(loginName, stored.Substring(0, 24)))
+                if (stored.Length != 68 || stored != HashPassword(pwd, stored.Substring(0, 24)))
                     user.Tables[0].Rows.Remove(row);
             }
             return user;
