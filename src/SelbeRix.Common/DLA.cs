@@ -182,7 +182,7 @@ namespace SelbeRix.Common {
         public int UpdateAccount(string uname,string pwd)
         {
             return m_DataAccess.ExecutiveSql("update User set Upwd = " + m_DataAccess.ToSqlLiteral(HashPassword(pwd, NewSalt())) +
-                " where Uname = " + m_DataAccess.ToSqlLiteral(uname) + "");
+                " where Uname = " + m_DataAccess.ToSqlLiteral(uname));
         }
 
         public int DeleteAccount(int uId)

@@ -22,7 +22,7 @@ namespace SelbeRix.Common
         public static Image GetResourceImage(Assembly assembly, string Name)
         {
             //返回资源图片
-            return (Image)Image.FromStream(assembly.GetManifestResourceStream(Name));
+            return Image.FromStream(assembly.GetManifestResourceStream(Name));
         }
         /// <summary>
         /// 检测表格是否为空或不存在
