@@ -43,7 +43,7 @@ namespace SelbeRix.Common
 
             //取得Node对象            
             XmlNode xmlFoundPath = xmlElement.SelectSingleNode(sNodeName);
-            //返回该赌点的值 
+            //返回该结点的值 
 
             if ((xmlFoundPath == null) || (xmlFoundPath.FirstChild == null))
                 return null;
@@ -65,7 +65,7 @@ namespace SelbeRix.Common
 
             //取得Node对象            
             XmlNodeList xmlFoundPath = xmlElement.GetElementsByTagName(sNodeName);
-            //返回该赌点的值 
+            //返回该结点的值 
             return xmlFoundPath.Item(Int32.Parse(sID)).SelectSingleNode(sChildNodeName).FirstChild.Value;
         }
 
